@@ -1,0 +1,7 @@
+namespace Common
+{
+    public class ProjectConnectionSettings
+    {
+        public LogFieldsMappingSettings LogFieldsMapping { get; set; } = new LogFieldsMappingSettings();
+    }
+}
