@@ -46,7 +46,7 @@ namespace ProductionPrintLog
             xmlDoc.XmlResolver = null;
 
             //create folder if it not exists
-            if (!Directory.Exists(logDir))
+            if (!string.IsNullOrEmpty(logDir) && !Directory.Exists(logDir))
             {
                 Directory.CreateDirectory(logDir);
             }
@@ -54,7 +54,7 @@ namespace ProductionPrintLog
             if (!File.Exists(logFullName))
             {
                 //create new file
-                xmlDoc.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\" ?>" + "<" + projectName + "/>");
+                xmlDoc.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\" ?>" + "<" + XmlConvert.EncodeName(projectName) + "/>");
             }
             else
             {

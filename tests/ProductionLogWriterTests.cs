@@ -77,6 +77,25 @@ namespace ProductionPrintLog.Tests
         }
 
         [Fact]
+        public void WriteEntry_StartsANewLogForABareFileNameAndAnyProjectName()
+        {
+            ProjectConnectionSettings settings = Settings(true, true);
+            settings.LogFieldsMapping.LogFileLocation = "prod.xml";
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Directory.CreateDirectory(folder).FullName;
+            try
+            {
+                new ProductionLogWriter("2 Labels", settings).WriteEntry(Row("S-1", 1), null);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+            }
+
+            Assert.Equal(1, Load(Path.Combine(folder, "prod.xml")).SelectNodes("/_x0032__x0020_Labels/ROW").Count);
+        }
+
+        [Fact]
         public void WriteEntry_WithLoggingDisabled_WritesNothing()
         {
             new ProductionLogWriter("Labels", "anna", Settings(false, true)).WriteEntry(Row("S-1", 1), null);
