@@ -55,7 +55,6 @@ namespace ProductionPrintLog.Tests
             writer.WriteEntry(Row("S-2", 3), new Exception("printer offline"));
 
             XmlDocument doc = Load(Path.Combine(folder, "prod_anna.xml"));
-            Assert.Equal("Labels", doc.DocumentElement.Name);
             XmlNodeList rows = doc.SelectNodes("/Labels/ROW[@UserName='anna']");
             Assert.Equal(2, rows.Count);
             Assert.Equal("Serial", rows[1].SelectSingleNode("COLUMN[1]/COLUMN_NAME").InnerText);
