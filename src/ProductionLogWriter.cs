@@ -63,18 +63,18 @@ namespace ProductionPrintLog
                 xmlDoc.Load(logFullName);
             }
 
-            XmlElement root = xmlDoc.CreateElement("ROW");
+            XmlElement rowElement = xmlDoc.CreateElement("ROW");
 
             XmlAttribute userNameAttribute = xmlDoc.CreateAttribute("UserName");
 
             userNameAttribute.InnerText = userName;
 
                 
-            root.Attributes.Append(userNameAttribute);
+            rowElement.Attributes.Append(userNameAttribute);
 
             // A ROW element is appended even when no field is marked for export, leaving an empty
             // row with only the user name.
-            xmlDoc.DocumentElement.AppendChild(root);
+            xmlDoc.DocumentElement.AppendChild(rowElement);
 
             foreach (LogFieldsMappingItem item in connSettings.LogFieldsMapping.LogFieldsMapping.Values)
             {
@@ -90,10 +90,10 @@ namespace ProductionPrintLog
                 var printTimeElement = xmlDoc.CreateElement("PRINT_TIME");
                 var printExceptionElement = xmlDoc.CreateElement("PRINT_EXCEPTION");
 
-                root.AppendChild(columnElement);
+                rowElement.AppendChild(columnElement);
                 // One PRINT_EXCEPTION element is added per exported column, as a sibling of
                 // COLUMN, and stays empty when printing succeeded.
-                root.AppendChild(printExceptionElement);
+                rowElement.AppendChild(printExceptionElement);
 
                 columnElement.AppendChild(columnNameElement);
                 columnElement.AppendChild(columnDescriptionElement);
