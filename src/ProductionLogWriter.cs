@@ -54,7 +54,7 @@ namespace ProductionPrintLog
             if (!File.Exists(logFullName))
             {
                 //create new file
-                xmlDoc.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\" ?>" + "<" + XmlConvert.EncodeName(projectName) + "/>");
+                xmlDoc.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\" ?><" + XmlConvert.EncodeName(projectName) + "/>");
             }
             else
             {
@@ -69,7 +69,6 @@ namespace ProductionPrintLog
 
             userNameAttribute.InnerText = userName;
 
-                
             rowElement.Attributes.Append(userNameAttribute);
 
             // A ROW element is appended even when no field is marked for export, leaving an empty
